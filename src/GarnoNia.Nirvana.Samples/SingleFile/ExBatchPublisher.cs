@@ -5,7 +5,7 @@ namespace GarnoNia.Nirvana.Samples
 {
     class ExBatchPublisher
     {
-        private string rName;
+        private string realmName;
 
         public ExBatchPublisher(string[] args)
         {
@@ -18,7 +18,7 @@ namespace GarnoNia.Nirvana.Samples
                 Environment.Exit(2);
             }
 
-            rName = args[0];
+            realmName = args[0];
             bool isTopics = Boolean.Parse(args[1]);
             bool broadcastToAll = Boolean.Parse(args[2]);
 
@@ -29,7 +29,7 @@ namespace GarnoNia.Nirvana.Samples
 
         private void start(string[] destinations, bool isTopics, bool broadcastToAll)
         {
-            Session session = new Session(rName);
+            Session session = new Session(realmName);
             session.Initialize();
             Console.WriteLine("Initialized...");
 
