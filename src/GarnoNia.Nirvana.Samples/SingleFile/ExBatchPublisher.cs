@@ -22,9 +22,9 @@ namespace GarnoNia.Nirvana.Samples
             bool isTopics = Boolean.Parse(args[1]);
             bool broadcastToAll = Boolean.Parse(args[2]);
 
-            string[] newArgs = new string[args.Length - 3];
-            Array.Copy(args, 3, newArgs, 0, args.Length - 3);
-            start(newArgs, isTopics, broadcastToAll);
+            string[] destinations = new string[args.Length - 3];
+            Array.Copy(args, 3, destinations, 0, args.Length - 3);
+            start(destinations, isTopics, broadcastToAll);
         }
 
         private void start(string[] destinations, bool isTopics, bool broadcastToAll)
